@@ -265,7 +265,7 @@ namespace VelmeRen
                                                   select new
                                                   {
                                                       cena = p.cena
-                                                  }).Average(c => c.cena)
+                                                  }).Average(c => (double?)c.cena)
 
                 };
 

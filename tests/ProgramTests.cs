@@ -47,12 +47,12 @@ namespace VelmeRen.Tests
                 "sk3 je podskup sk1",
                 "sk2 nije podskup sk1",
                 "niz:", "4", "5", "6", "7", "8", "9", "10", "",
-                "1, Marko", "2, Ana", "3, Jovan", "",
+                "1, Marko", "2, Ana", "3, Jovan", "4, Petar", "",
                 "1, 1", "1, 3", "2, 2", "2, 4", "3, 3", "3, 4", "",
                 "1, Laptop, 60000", "2, Monitor, 20000", "3, Tastatura, 3000", "4, Kabl, 500", "",
-                "Marko : 31500", "Ana : 10250", "Jovan : 1750", "",
+                "Marko : 31500", "Ana : 10250", "Jovan : 1750", "Petar : ", "",
                 "Marko : 63000", "",
-                "Marko :", "Laptop", "Ana :", "Monitor", "Jovan :", ""
+                "Marko :", "Laptop", "Ana :", "Monitor", "Jovan :", "Petar :", ""
             };
             Assert.Equal(ocekivano, redovi);
         }
