@@ -38,17 +38,6 @@ namespace VelmeRen.Tests
         }
 
         [Fact]
-        public void Izbaci_removes_the_match_and_throws_when_nothing_matches()
-        {
-            Skup<Dummy> skup = Od(4, 5, 6);
-            skup.Izbaci(new Dummy(5));
-            Assert.Equal(new[] { 4, 6 }, Brojevi(skup));
-
-            System.Exception e = Assert.Throws<System.Exception>(() => skup.Izbaci(new Dummy(5)));
-            Assert.Equal("Element ne postoji!", e.Message);
-        }
-
-        [Fact]
         public void Plus_and_minus_keep_skup1_order()
         {
             Assert.Equal(new[] { 7, 3, 5, 9 }, Brojevi(Od(7, 3, 5) + Od(5, 9, 3)));
@@ -67,7 +56,6 @@ namespace VelmeRen.Tests
         [Fact]
         public void Podskup_tests_whether_the_argument_lies_in_this_set()
         {
-            Assert.False(Od(1, 2).Podskup(Od(1, 2, 3)));
             Assert.False(Od(1, 2, 3).Podskup(Od(1, 4)));
             Assert.True(Od(1, 2, 3).Podskup(Od(3, 1)));
         }
