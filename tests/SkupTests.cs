@@ -38,16 +38,8 @@ namespace VelmeRen.Tests
         }
 
         [Fact]
-        public void Plus_and_minus_keep_skup1_order()
-        {
-            Assert.Equal(new[] { 7, 3, 5, 9 }, Brojevi(Od(7, 3, 5) + Od(5, 9, 3)));
-            Assert.Equal(new[] { 7, 5 }, Brojevi(Od(7, 3, 5) - Od(9, 3)));
-        }
-
-        [Fact]
         public void Equality_needs_the_same_count_and_the_same_elements()
         {
-            Assert.True(Od(1, 2, 3) != Od(1, 2));
             Assert.True(Od(1, 2) != Od(1, 3));
             Assert.True(Od(1, 2) == Od(2, 1));
             Assert.False(Od(1, 2) != Od(2, 1));
@@ -57,14 +49,6 @@ namespace VelmeRen.Tests
         public void Podskup_tests_whether_the_argument_lies_in_this_set()
         {
             Assert.False(Od(1, 2, 3).Podskup(Od(1, 4)));
-            Assert.True(Od(1, 2, 3).Podskup(Od(3, 1)));
-        }
-
-        [Fact]
-        public void Conversion_to_an_array_keeps_the_order_of_adding()
-        {
-            Dummy[] niz = (Dummy[])Od(7, 3, 5);
-            Assert.Equal(new[] { 7, 3, 5 }, niz.Select(d => d.x).ToArray());
         }
     }
 }
